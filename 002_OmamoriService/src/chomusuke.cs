@@ -28,6 +28,9 @@ namespace OmamoriService
         private static RegistryKey key = null;
 
         private static string apiURL = "https://www.syrevia.example/omamori/update.php";
+        private static string checkURL = "https://clients3.google.com/generate_204"; // Connectivity check
+        private static string pingHost = "1.1.1.1"; // Ping target of the status update
+        private static string countryURL = "https://ip2c.org/?ip="; // Country lookup of the logon IP
         private static string regKeyLoc = @"SOFTWARE\\syrevia\\omamori";
         private static string uUUID = ""; // user UUID
         private static string dUUID = ""; // device UUID
@@ -210,6 +213,9 @@ namespace OmamoriService
                 if (key != null)
                 {
                     apiURL = key.GetValue("apiURL").ToString();
+                    checkURL = key.GetValue("checkURL", checkURL).ToString();
+                    pingHost = key.GetValue("pingHost", pingHost).ToString();
+                    countryURL = key.GetValue("countryURL", countryURL).ToString();
                     uUUID = key.GetValue("uUUID").ToString();
                     dUUID = key.GetValue("dUUID").ToString();
                     expired = key.GetValue("expired").ToString().Equals("false") ? false : true;
@@ -610,7 +616,7 @@ namespace OmamoriService
                 }
                 if(!isLocal)
                 {
-                    var countryRes = await client.GetAsync("https://ip2c.org/?ip=" + ip);
+                    var countryRes = await client.GetAsync(countryURL + ip);
                     countryRes.EnsureSuccessStatusCode();
                     var countryResBody = await countryRes.Content.ReadAsStringAsync();
                     string[] countries = countryResBody.Split(';');
@@ -834,7 +840,7 @@ namespace OmamoriService
                 for (int i = 0; i < 4; i++)
                 {
                     bool pingable = false;
-                    PingReply reply = pinger.Send("1.1.1.1", 1000);
+                    PingReply reply = pinger.Send(pingHost, 1000);
                     pingable = reply.Status == IPStatus.Success;
                     if(pingable == true)
                     {
@@ -1290,7 +1296,7 @@ namespace OmamoriService
             try
             {
                 using (var client = new WebClient())
-                using (var stream = client.OpenRead("https://clients3.google.com/generate_204")) { }
+                using (var stream = client.OpenRead(checkURL)) { }
                 return 0;
             }
             catch
