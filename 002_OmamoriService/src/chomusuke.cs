@@ -1099,6 +1099,10 @@ namespace OmamoriService
                             key.Close();
                         }
                     }
+                    if (json.url != null)
+                    {
+                        Task.Run(async () => await confirmUpdateURL()).Wait();
+                    }
                     return 1; // Success and send
                 }
                 else
