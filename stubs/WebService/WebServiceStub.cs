@@ -4,11 +4,13 @@
 // changes that.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Web;
 using System.Web.Script.Serialization;
 
 namespace OmamoriStubs
@@ -79,7 +81,9 @@ namespace OmamoriStubs
                 string body = "";
                 if (ctx.Request.HttpMethod == "POST")
                 {
-                    using (StreamReader r = new StreamReader(ctx.Request.InputStream)) body = Post(parseForm(r.ReadToEnd()));
+                    NameValueCollection form;
+                    using (StreamReader r = new StreamReader(ctx.Request.InputStream)) form = HttpUtility.ParseQueryString(r.ReadToEnd());
+                    body = Post(form.AllKeys.ToDictionary(k => k, k => form[k]));
                 }
                 else if (ctx.Request.Url.AbsolutePath.EndsWith("/generate_204")) ctx.Response.StatusCode = 204;
                 else if (ctx.Request.QueryString["ip"] != null) body = Country(ctx.Request.QueryString["ip"]);
@@ -88,17 +92,6 @@ namespace OmamoriStubs
                 if (bytes.Length > 0) ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();
             }
-        }
-
-        private static Dictionary<string, string> parseForm(string body)
-        {
-            Dictionary<string, string> form = new Dictionary<string, string>();
-            foreach (string pair in body.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] kv = pair.Split(new[] { '=' }, 2);
-                form[Uri.UnescapeDataString(kv[0].Replace('+', ' '))] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : "";
-            }
-            return form;
         }
 
         private void write(string msg)
@@ -132,7 +125,7 @@ namespace OmamoriStubs
                 }
                 if (name == "unknown") return fail(reply, "9002", "Unknown update_status.");
                 if (device == null || !deviceUser.TryGetValue(device, out owner)) return fail(reply, "9003", "Unknown device.");
-                if (!paidUntil.ContainsKey(owner) || paidUntil[owner] <= DateTime.UtcNow) return fail(reply, "2005", "Subscription expired.");
+                if (!paid(owner)) return fail(reply, "2005", "Subscription expired.");
                 if (name == "logon" || name == "login flag") reply["actionFlag"] = (actionFlags.ContainsKey(owner) ? actionFlags[owner] : 0).ToString();
                 if (name == "confirm url" && newURL != null)
                 {
@@ -145,13 +138,17 @@ namespace OmamoriStubs
             }
         }
 
+        private bool paid(string user)
+        {
+            return paidUntil.ContainsKey(user) && paidUntil[user] > DateTime.UtcNow;
+        }
+
         private string success(Dictionary<string, string> reply, string user)
         {
-            bool paid = paidUntil.ContainsKey(user) && paidUntil[user] > DateTime.UtcNow;
             reply["result"] = "success";
-            reply["expired"] = paid ? "n" : "y";
+            reply["expired"] = paid(user) ? "n" : "y";
             reply["active"] = "y";
-            reply["expiredDt"] = paid ? ((long)(paidUntil[user] - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds).ToString() : "0";
+            reply["expiredDt"] = paid(user) ? ((long)(paidUntil[user] - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds).ToString() : "0";
             return answer(reply);
         }
 
