@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
 using System.ServiceProcess;
+using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Omamori.Tests
@@ -106,6 +109,12 @@ namespace Omamori.Tests
                 Assert.Contains("Send Logon Message failed.", World.Log());
                 Assert.Contains("Auto Logoff Succeed. alice@127.0.0.1, sessionID: 1", World.Log());
                 Assert.Equal("", File.ReadAllText(World.Sessions));
+
+                File.WriteAllText(World.Sessions, "3 bob 8.8.8.8\n");
+                World.Set("countryURL", w.Url + "none?addr=");
+                new Service().Session(SessionChangeReason.SessionLogon, 3);
+                Assert.Contains("Auto Logoff Succeed. bob@8.8.8.8, sessionID: 3", World.Log());
+                Assert.Equal("", File.ReadAllText(World.Sessions));
             }
         }
 
@@ -152,6 +161,16 @@ namespace Omamori.Tests
                 s.Session(SessionChangeReason.SessionLogon, 1);
                 Assert.Single(w.Received("logon"));
                 Assert.Equal("1 alice -\n", File.ReadAllText(World.Sessions));
+
+                World.Set("secureLockTime", "0");
+                World.Set("apiURL", "http://127.0.0.1:1/update.php");
+                s = new Service();
+                for (int i = 0; i < 2; i++)
+                {
+                    File.WriteAllText(World.Sessions, "1 alice -\n");
+                    s.Session(SessionChangeReason.SessionLogon, 1);
+                    Assert.Equal("", File.ReadAllText(World.Sessions));
+                }
             }
         }
 
@@ -248,7 +267,7 @@ namespace Omamori.Tests
         }
 
         [Fact]
-        public void AWrongVerificationKeyKeepsTheOldAddress()
+        public void AWrongVerificationKeyOrAMissingTokenKeepsTheOldAddress()
         {
             using (World w = new World())
             {
@@ -258,6 +277,24 @@ namespace Omamori.Tests
                 s.Timer();
                 Assert.Contains("Update API URL failed. Verification key mismatch.", World.Log());
                 Assert.Equal(w.Url + "update.php", World.Get("apiURL"));
+
+                string noToken = "http://127.0.0.1:" + World.FreePort() + "/";
+                HttpListener server = new HttpListener();
+                server.Prefixes.Add(noToken);
+                server.Start();
+                Task.Run(() =>
+                {
+                    HttpListenerContext c = server.GetContext();
+                    byte[] reply = Encoding.UTF8.GetBytes("{\"result\":\"success\",\"url\":\"" + w.Url + "v2/update.php\",\"vkey\":\"" + World.Get("rescueKey").Substring(0, 4) + "\"}");
+                    c.Response.OutputStream.Write(reply, 0, reply.Length);
+                    c.Response.Close();
+                });
+                World.Set("apiURL", noToken + "update.php");
+                new Service();
+                Service.ConfirmURL();
+                server.Close();
+                Assert.Contains("Update API URL. Sent and received token mismatch.", World.Log());
+                Assert.Equal(noToken + "update.php", World.Get("apiURL"));
             }
         }
     }

@@ -39,10 +39,7 @@ namespace Omamori.Tests
             foreach (string log in Directory.GetFiles(Dir, "service_*.log")) File.Delete(log);
             typeof(chomusuke).TypeInitializer.Invoke(null, null);
             typeof(Form1).TypeInitializer.Invoke(null, null);
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = FreePort();
             Stub.Start(port);
             Url = "http://127.0.0.1:" + port + "/";
         }
@@ -50,6 +47,15 @@ namespace Omamori.Tests
         public void Dispose()
         {
             Stub.Stop();
+        }
+
+        public static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         public static void Set(string name, string value)
@@ -104,6 +110,7 @@ namespace Omamori.Tests
 
         public static int Update(string json, string token) { return updateSystemParam(json, token); }
         public static bool AutoLock() { return autoLockCheck(); }
+        public static void ConfirmURL() { Task.Run(async () => await confirmUpdateURL()).Wait(); }
         public static string Country(string ip)
         {
             Task.Run(async () => await getCountry(ip)).Wait();

@@ -481,6 +481,10 @@ namespace OmamoriService
                             {
                                 writeLog("Exception on getting Autolock flag.", 2);
                             }
+                            finally
+                            {
+                                if (!skipLogoff) processingSessionId.Remove(sessionId);
+                            }
                         }
                         else
                         {
@@ -758,54 +762,61 @@ namespace OmamoriService
                 lastIp.Add(ip);
                 lastSession.Add(sessionId);
 
-                string ltype = ip.Equals("127.0.0.1") ? "windows" : "rdp";
-                Task.Run(async () => await getCountry(ip)).Wait();
-                
-                var values = new Dictionary<string, string>
+                try
                 {
-                    { "update_status", statusLogin },
-                    { "device", dUUID },
-                    { "user", uUUID },
-                    { "type", type },
-                    { "version", version },
-                    { "ldate", dateTime.ToString("yyyy-MM-dd HH:mm:ss") },
-                    { "lip", ip },
-                    { "lcountry", country },
-                    { "luser", user },
-                    { "ltype", ltype },
-                    { "token", token }
-                };
-
-                var content = new FormUrlEncodedContent(values);
-
-                var response = await client.PostAsync(apiURL, content);
-
-                response.EnsureSuccessStatusCode();
-                var responseString = await response.Content.ReadAsStringAsync();
+                    string ltype = ip.Equals("127.0.0.1") ? "windows" : "rdp";
+                    Task.Run(async () => await getCountry(ip)).Wait();
                 
-                int result = updateSystemParam(responseString, token);
-                if(result == 1)
-                {
-                    if(loginFlag == 7 || loginFlag == 5 || loginFlag == 3 || loginFlag == 1) // Every case logon, force recheck what is happening
+                    var values = new Dictionary<string, string>
                     {
-                        lastLockFlag = true;
-                        needLogOff = true; // Need to logoff after updateSystemParam
+                        { "update_status", statusLogin },
+                        { "device", dUUID },
+                        { "user", uUUID },
+                        { "type", type },
+                        { "version", version },
+                        { "ldate", dateTime.ToString("yyyy-MM-dd HH:mm:ss") },
+                        { "lip", ip },
+                        { "lcountry", country },
+                        { "luser", user },
+                        { "ltype", ltype },
+                        { "token", token }
+                    };
+
+                    var content = new FormUrlEncodedContent(values);
+
+                    var response = await client.PostAsync(apiURL, content);
+
+                    response.EnsureSuccessStatusCode();
+                    var responseString = await response.Content.ReadAsStringAsync();
+                
+                    int result = updateSystemParam(responseString, token);
+                    if(result == 1)
+                    {
+                        if(loginFlag == 7 || loginFlag == 5 || loginFlag == 3 || loginFlag == 1) // Every case logon, force recheck what is happening
+                        {
+                            lastLockFlag = true;
+                            needLogOff = true; // Need to logoff after updateSystemParam
+                        }
+                        else
+                        {
+                            lastLockFlag = false;
+                            needLogOff = false;
+                        }
+                    }
+                    else if(result == 2)
+                    {
+                        writeLog("Logon Event. Sent and received token mismatch. Possibility of MITM Attack.", 1);
+                    }
+                    else if(result == 0)
+                    {
+                        writeLog("Send Logon Message failed.", 1);
                     }
                     else
                     {
-                        lastLockFlag = false;
-                        needLogOff = false;
+                        writeLog("Send Logon Message failed. Possibility of Network Failure.", 1);
                     }
                 }
-                else if(result == 2)
-                {
-                    writeLog("Logon Event. Sent and received token mismatch. Possibility of MITM Attack.", 1);
-                }
-                else if(result == 0)
-                {
-                    writeLog("Send Logon Message failed.", 1);
-                }
-                else
+                catch (Exception)
                 {
                     writeLog("Send Logon Message failed. Possibility of Network Failure.", 1);
                 }
@@ -853,7 +864,7 @@ namespace OmamoriService
                 }
                 if (pingSuccess > 0)
                 {
-                    pingInfo = pingSuccess + ";" + pingMin + ";" + Convert.ToInt32(Math.Round(Convert.ToDouble(pingTotal / pingSuccess))) + ";" + pingMax;
+                    pingInfo = pingSuccess + ";" + pingMin + ";" + Convert.ToInt32(Math.Round(Convert.ToDouble(pingTotal) / pingSuccess)) + ";" + pingMax;
                 }
                 else
                 {
@@ -1017,7 +1028,7 @@ namespace OmamoriService
 
                 if (json.result != null && json.result.Equals("success"))
                 {
-                    if (json.token != null && !token.Equals(json.token))
+                    if (!token.Equals(json.token))
                     {
                         writeLog("Update API URL. Sent and received token mismatch. Possibility of MITM Attack.", 1);
                     }
