@@ -20,6 +20,14 @@ namespace Omamori.Tests
             Get<ComboBox>(f, "m" + row + "2").SelectedItem = m2;
         }
 
+        // Clicks and runs the window's messages until the click has shown its message box.
+        private static void Click(Button b, Dialogs d)
+        {
+            int shown = d.Shown.Count;
+            b.PerformClick();
+            for (DateTime end = DateTime.Now.AddSeconds(10); d.Shown.Count == shown && DateTime.Now < end; ) Application.DoEvents();
+        }
+
         private static Form1 Open()
         {
             Form1 f = new Form1();
@@ -86,8 +94,10 @@ namespace Omamori.Tests
                 Form1 f = Open();
                 Assert.Equal("Register Device", Get<Button>(f, "saveBtn").Text);
                 Get<TextBox>(f, "userUUID").Text = "demo-user-0001";
-                Get<Button>(f, "saveBtn").PerformClick();
-                Assert.Contains("Information: Device Registration Complete.", d.Shown);
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try { Click(Get<Button>(f, "saveBtn"), d); }
+                finally { Control.CheckForIllegalCrossThreadCalls = false; }
+                Assert.Equal("Information: Device Registration Complete.", Assert.Single(d.Shown));
                 Assert.Equal("demo-user-0001", World.Get("uUUID"));
                 Assert.Equal("true", World.Get("expired"));
                 Assert.Equal("true", World.Get("active"));
@@ -114,13 +124,13 @@ namespace Omamori.Tests
                 TextBox id = Get<TextBox>(f, "userUUID");
                 Button register = Get<Button>(f, "saveBtn");
 
-                register.PerformClick();
+                Click(register, d);
                 Assert.Equal("Error: Invalid User ID.", d.Shown[d.Shown.Count - 1]);
                 id.Text = "nobody";
-                register.PerformClick();
+                Click(register, d);
                 Assert.Equal("Error: Device Registration Failed. Please have a check on the User ID.", d.Shown[d.Shown.Count - 1]);
                 id.Text = "single-device-user";
-                register.PerformClick();
+                Click(register, d);
                 Assert.Equal("Error: Device Registration Failed. Your subscriptions had been used up.", d.Shown[d.Shown.Count - 1]);
                 Assert.Equal("Device Registration Failed.", Get<Label>(f, "statusLabel").Text);
                 Assert.Equal("", World.Get("uUUID"));

@@ -240,7 +240,7 @@ namespace Omamori {
       }
     }
 
-    private void saveBtn_Click(object sender, EventArgs e) {
+    private async void saveBtn_Click(object sender, EventArgs e) {
       if (!privOK) {
         MessageBox.Show(getError("registry"), getCaption("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
       } else if (state == 1) {
@@ -262,9 +262,9 @@ namespace Omamori {
         } else {
           try {
             statusLabel.Text = getText("register");
-            // Blocks until the request completes. Failures arrive wrapped in an
-            // AggregateException, whose message goes to the status label.
-            Task.Run(async () => await registerDevice()).Wait();
+            // Runs on this thread and resumes here after the request. A failure's message goes to
+            // the status label.
+            await registerDevice();
           } catch (Exception ex) {
             statusLabel.Text = ex.Message;
             MessageBox.Show(getError("network"), getCaption("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1004,7 +1004,7 @@ namespace Omamori {
 
       var response = await client.PostAsync(apiURL, content);
 
-      // A non-success HTTP status throws here and ends up in the catch around the Wait call.
+      // A non-success HTTP status throws here and ends up in the catch around the await in saveBtn_Click.
       response.EnsureSuccessStatusCode();
       string jsonStr = await response.Content.ReadAsStringAsync();
 
