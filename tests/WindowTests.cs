@@ -28,6 +28,18 @@ namespace Omamori.Tests
             for (DateTime end = DateTime.Now.AddSeconds(10); d.Shown.Count == shown && DateTime.Now < end; ) Application.DoEvents();
         }
 
+        // Types into a time field as the keyboard does (Mono's ComboBox edits in an inner text box).
+        private static void Type(Form1 f, string box, string keys)
+        {
+            ComboBox c = Get<ComboBox>(f, box);
+            Control edit = (Control)typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c) ?? c;
+            foreach (char k in keys)
+            {
+                Message m = Message.Create(edit.Handle, 0x0102, (IntPtr)k, IntPtr.Zero); // WM_CHAR
+                edit.WindowTarget.OnMessage(ref m);
+            }
+        }
+
         private static Form1 Open()
         {
             Form1 f = new Form1();
@@ -148,10 +160,12 @@ namespace Omamori.Tests
                 Get<CheckBox>(f, "autoLock1").Checked = true;
                 Select(f, "1", "09", "00", "17", "30");
                 Select(f, "2", "20", "00", "06", "00");
+                Select(f, "3", "-", "15", "23", "45");
+                Type(f, "h31", "2");
                 Get<CheckBox>(f, "secureLock").Checked = true;
                 Get<Button>(f, "saveBtn").PerformClick();
                 Assert.Equal("Information: Save Complete.", d.Shown[d.Shown.Count - 1]);
-                Assert.Equal("1,09:00,17:30,0,20:00,06:00", World.Get("lockTime"));
+                Assert.Equal("1,09:00,17:30,0,20:00,06:00,0,20:15,23:45", World.Get("lockTime"));
                 Assert.Equal("true", World.Get("secureLock"));
                 f.Dispose();
             }

@@ -83,6 +83,11 @@ namespace Omamori {
       m51.Items.AddRange(mItems);
       h52.Items.AddRange(hItems);
       m52.Items.AddRange(mItems);
+      // Typed text that is not picked from the list leaves SelectedItem null, which the lock-time
+      // code reads, so the fields take only their listed entries.
+      foreach (ComboBox box in new ComboBox[] { h11, m11, h12, m12, h21, m21, h22, m22, h31, m31, h32, m32, h41, m41, h42, m42, h51, m51, h52, m52 }) {
+        box.DropDownStyle = ComboBoxStyle.DropDownList;
+      }
 
       // Starting every field blank makes getLockTimeString return "", matching the initial
       // lockTime. So the close prompt stays quiet when the form shuts from an error path before
