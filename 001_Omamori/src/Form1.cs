@@ -1009,7 +1009,7 @@ namespace Omamori {
 
       var response = await client.PostAsync(apiURL, content);
 
-      // A non-success HTTP status throws here and ends up in the catch around the await in saveBtn_Click.
+      // A non-success HTTP status throws here and ends up in the catch in saveBtn_Click.
       response.EnsureSuccessStatusCode();
       string jsonStr = await response.Content.ReadAsStringAsync();
 
