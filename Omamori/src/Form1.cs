@@ -19,7 +19,7 @@ namespace Omamori {
     private static RegistryKey key = null;
     private static bool privOK = false;
     private static string apiURL = "https://service.example/omamori/update.php";
-    private static string regKeyLoc = "SOFTWARE\\\\syrevia\\\\omamori";
+    private static string regKeyLoc = "SOFTWARE\\syrevia\\omamori";
     private static string uUUID = "";
     private static string dUUID = "";
     private static bool expired = false;

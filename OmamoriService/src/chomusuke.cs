@@ -31,7 +31,7 @@ namespace OmamoriService
         private static string checkURL = "https://clients3.google.com/generate_204"; // Connectivity check
         private static string pingHost = "1.1.1.1"; // Ping target of the status update
         private static string countryURL = "https://ip2c.org/?ip="; // Country lookup of the logon IP
-        private static string regKeyLoc = @"SOFTWARE\\syrevia\\omamori";
+        private static string regKeyLoc = @"SOFTWARE\syrevia\omamori";
         private static string uUUID = ""; // user UUID
         private static string dUUID = ""; // device UUID
         private static int loginFlag = -1; // login flag
