@@ -110,13 +110,13 @@ namespace OmamoriService
                             sLogin = Convert.ToInt32(pair.Value);
                             break;
                         case "expired":
-                            expired = pair.Value.ToLower().Equals("y") ? true : false;
+                            expired = pair.Value.ToLower().Equals("y");
                             break;
                         case "deleted":
-                            deleted = pair.Value.ToLower().Equals("y") ? true : false;
+                            deleted = pair.Value.ToLower().Equals("y");
                             break;
                         case "active":
-                            active = pair.Value.ToLower().Equals("y") ? true : false;
+                            active = pair.Value.ToLower().Equals("y");
                             break;
                         case "expiredDt":
                             expiredDt = pair.Value;
@@ -218,11 +218,11 @@ namespace OmamoriService
                     countryURL = key.GetValue("countryURL", countryURL).ToString();
                     uUUID = key.GetValue("uUUID").ToString();
                     dUUID = key.GetValue("dUUID").ToString();
-                    expired = key.GetValue("expired").ToString().Equals("false") ? false : true;
-                    active = key.GetValue("active").ToString().Equals("true") ? true : false;
+                    expired = !key.GetValue("expired").ToString().Equals("false");
+                    active = key.GetValue("active").ToString().Equals("true");
                     lockTime = key.GetValue("lockTime").ToString();
                     rescueKey = key.GetValue("rescueKey").ToString();
-                    sLock = key.GetValue("secureLock").ToString().Equals("true") ? true : false;
+                    sLock = key.GetValue("secureLock").ToString().Equals("true");
                     sLockTime = key.GetValue("secureLockTime").ToString();
                     expiredDt = key.GetValue("expiredDt").ToString();
                     key.Close();
@@ -281,8 +281,8 @@ namespace OmamoriService
                     key = Registry.LocalMachine.OpenSubKey(regKeyLoc, false);
                     if (key != null)
                     {
-                        expired = key.GetValue("expired").ToString().Equals("false") ? false : true;
-                        active = key.GetValue("active").ToString().Equals("true") ? true : false;
+                        expired = !key.GetValue("expired").ToString().Equals("false");
+                        active = key.GetValue("active").ToString().Equals("true");
                         uUUID = key.GetValue("uUUID").ToString();
                         dUUID = key.GetValue("dUUID").ToString();
                         key.Close();
@@ -309,7 +309,7 @@ namespace OmamoriService
                 key = Registry.LocalMachine.OpenSubKey(regKeyLoc, false);
                 if (key != null)
                 {
-                    sLock = key.GetValue("secureLock").ToString().Equals("true") ? true : false;
+                    sLock = key.GetValue("secureLock").ToString().Equals("true");
                     sLockTime = key.GetValue("secureLockTime").ToString();
                     if(!sLock)
                     {
@@ -835,7 +835,6 @@ namespace OmamoriService
         // Send an update message to inform data transfer (regular update)
         protected static async Task sendUpdateMsg()
         {
-            DateTime dateTime = DateTime.UtcNow;
             // Ping in Ping out check to confirm agent online
             string token = Guid.NewGuid().ToString("N");
             string pingInfo = "-1;-1;-1;-1";
@@ -850,10 +849,8 @@ namespace OmamoriService
                 pinger = new Ping();
                 for (int i = 0; i < 4; i++)
                 {
-                    bool pingable = false;
                     PingReply reply = pinger.Send(pingHost, 1000);
-                    pingable = reply.Status == IPStatus.Success;
-                    if(pingable == true)
+                    if(reply.Status == IPStatus.Success)
                     {
                         pingSuccess++;
                         int pingTime = Convert.ToInt32(reply.RoundtripTime);
@@ -1096,8 +1093,7 @@ namespace OmamoriService
                     updated = true;
                 }
 
-                string newToken = json.token;
-                if (token == newToken)
+                if (token == json.token)
                 {
                     if (updated)
                     {
@@ -1136,8 +1132,7 @@ namespace OmamoriService
                         updated = true;
                     }
 
-                   string newToken = json.token;
-                    if (token == newToken)
+                    if (token == json.token)
                     {
                         if (updated)
                         {
@@ -1164,7 +1159,7 @@ namespace OmamoriService
         // Return value False when rescue Key existing
         protected static bool rescueKeyBypass() {
             bool r = true;
-            for (int i = (int)'D'; i <= (int)'Z'; i++)
+            for (int i = 'D'; i <= 'Z'; i++)
             {
                 char ch = (char)i;
                 String file = ch.ToString() + ":\\omamori.txt";
