@@ -1071,7 +1071,7 @@ namespace Omamori {
     /// </summary>
     public class JsonResponse {
       public string result = null;
-      public int sLogin = -1;
+      public int loginFlag = -1;
       public bool expired = false;
       public bool deleted = false;
       public bool active = true;
@@ -1090,7 +1090,7 @@ namespace Omamori {
 
             case "actionFlag":
               // Convert.ToInt32 throws on non-numeric text, which aborts the whole parse.
-              sLogin = Convert.ToInt32(pair.Value);
+              loginFlag = Convert.ToInt32(pair.Value);
               break;
 
             case "expired":

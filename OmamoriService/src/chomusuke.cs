@@ -86,7 +86,7 @@ namespace OmamoriService
         public class JsonResponse
         {
             public string result = null;
-            public int sLogin = -1;
+            public int loginFlag = -1;
             public bool expired = false;
             public bool deleted = false;
             public bool active = true;
@@ -107,7 +107,7 @@ namespace OmamoriService
                             result = pair.Value;
                             break;
                         case "actionFlag":
-                            sLogin = Convert.ToInt32(pair.Value);
+                            loginFlag = Convert.ToInt32(pair.Value);
                             break;
                         case "expired":
                             expired = pair.Value.ToLower().Equals("y");
@@ -168,14 +168,14 @@ namespace OmamoriService
             }
         }
 
-        public class JsonResponse3
+        public class ConfirmURLResponse
         {
             public string result = null;
             public string token = null;
             public string url = null;
             public string vkey = null;
 
-            public JsonResponse3(Dictionary<string, string> dict)
+            public ConfirmURLResponse(Dictionary<string, string> dict)
             {
                 foreach (var pair in dict)
                 {
@@ -442,8 +442,8 @@ namespace OmamoriService
                             string ip = "";
                             int sessionId = -1;
                             bool skipLogoff = false;
-                            ArrayList as1 = LogonService.getInstance().getLogonSessions();
-                            foreach (LogonObject obj in as1)
+                            ArrayList sessions = LogonService.getInstance().getLogonSessions();
+                            foreach (LogonObject obj in sessions)
                             {
                                 user = obj.username;
                                 if(ip != null && (ip.Equals("127.0.0.1") || ip.Equals(""))) ip = obj.ipv4;
@@ -460,8 +460,8 @@ namespace OmamoriService
                                 else
                                 {
                                     processingSessionId.Add(sessionId);
-                                    bool aLockRes = LogonService.getInstance().logOffUser(sessionId);
-                                    if(aLockRes) writeLog("Log user off by Secure Lock.", 0);
+                                    bool loggedOff = LogonService.getInstance().logOffUser(sessionId);
+                                    if(loggedOff) writeLog("Log user off by Secure Lock.", 0);
                                     else writeLog("Log user off failed by Secure Lock.", 2);
                                 }
                             }
@@ -598,21 +598,21 @@ namespace OmamoriService
             if(ValidateIPv4(ip))
             {
                 bool isLocal = false;
-                string[] tIp = ip.Split('.');
+                string[] octets = ip.Split('.');
                 if (ip.Equals("127.0.0.1"))
                 {
                     country = "OWN";
                     isLocal = true;
                 }
-                else if(tIp[0].Equals("10") || (tIp[0].Equals("192") && tIp[1].Equals("168")))
+                else if(octets[0].Equals("10") || (octets[0].Equals("192") && octets[1].Equals("168")))
                 {
                     country = "LOC";
                     isLocal = true;
                 }
-                else if (tIp[0].Equals("172"))
+                else if (octets[0].Equals("172"))
                 {
-                    int tIp1 = Convert.ToInt32(tIp[1]);
-                    if(tIp1 >= 16 && tIp1 < 32)
+                    int secondOctet = Convert.ToInt32(octets[1]);
+                    if(secondOctet >= 16 && secondOctet < 32)
                     {
                         country = "LOC";
                         isLocal = true;
@@ -695,8 +695,8 @@ namespace OmamoriService
             string user = "";
             int sessionId = -1;
             string ip = "";
-            ArrayList as1 = LogonService.getInstance().getLogonSessions();
-            foreach (LogonObject obj in as1)
+            ArrayList sessions = LogonService.getInstance().getLogonSessions();
+            foreach (LogonObject obj in sessions)
             {
                 user = obj.username;
                 if (ip != null && (ip.Equals("127.0.0.1") || ip.Equals(""))) ip = obj.ipv4;
@@ -823,8 +823,8 @@ namespace OmamoriService
             }
             if (needLogOff)
             {
-                bool aLockRes = LogonService.getInstance().logOffUser(sessionId);
-                if(!aLockRes) writeLog("AutoLock Failure. Cannot auto logoff user. " + user + "@" + ip + ", sessionID: " + sessionId, 2);
+                bool loggedOff = LogonService.getInstance().logOffUser(sessionId);
+                if(!loggedOff) writeLog("AutoLock Failure. Cannot auto logoff user. " + user + "@" + ip + ", sessionID: " + sessionId, 2);
                 else writeLog("Auto Logoff Succeed. " + user + "@" + ip + ", sessionID: " + sessionId, 0);
             }
             else
@@ -1021,7 +1021,7 @@ namespace OmamoriService
                 var responseString = await response.Content.ReadAsStringAsync();
 
                 Dictionary<string, string> dict = new JavaScriptSerializer().Deserialize<Dictionary<string, string>>(responseString);
-                JsonResponse3 json = new JsonResponse3(dict);
+                ConfirmURLResponse json = new ConfirmURLResponse(dict);
 
                 if (json.result != null && json.result.Equals("success"))
                 {
@@ -1080,9 +1080,9 @@ namespace OmamoriService
             if (json.result != null && json.result.Equals("success"))
             {
                 bool updated = false;
-                if (json.sLogin != -1)
+                if (json.loginFlag != -1)
                 {
-                    loginFlag = json.sLogin;
+                    loginFlag = json.loginFlag;
                 }
 
                 if(expired != json.expired || active != json.active || !expiredDt.Equals(json.expiredDt))
@@ -1283,20 +1283,20 @@ namespace OmamoriService
         protected static void writeLog(string msg, int level)
         {
             DateTime now = DateTime.Now;
-            String nowa = now.ToString("yyyy-MM-dd HH:mm:ss");
+            String timestamp = now.ToString("yyyy-MM-dd HH:mm:ss");
             using (StreamWriter sw = File.AppendText(getLogFileName()))
             {
                 if (level == 0)
                 {
-                    sw.WriteLine(nowa + "[INFO] " + msg);
+                    sw.WriteLine(timestamp + "[INFO] " + msg);
                 }
                 else if (level == 1)
                 {
-                    sw.WriteLine(nowa + "[WARNING] " + msg);
+                    sw.WriteLine(timestamp + "[WARNING] " + msg);
                 }
                 else if (level == 2)
                 {
-                    sw.WriteLine(nowa + "[ERROR] " + msg);
+                    sw.WriteLine(timestamp + "[ERROR] " + msg);
                 }
             }
         }
