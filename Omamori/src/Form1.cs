@@ -154,14 +154,14 @@ namespace Omamori {
           lang = key.GetValue("lang").ToString();
           rescueKey = key.GetValue("rescueKey").ToString();
           sLock = key.GetValue("secureLock").ToString().Equals("true");
-          string tmp_expiredDt = key.GetValue("expiredDt").ToString();
+          string storedExpiredDt = key.GetValue("expiredDt").ToString();
           key.Close();
           expiredDt.Text = "-";
           // expiredDt holds milliseconds since the Unix epoch in UTC, with "0" for none; 86400000
           // is one day after the epoch. An unparseable value leaves "-" shown.
-          if (!tmp_expiredDt.Equals("0")) {
+          if (!storedExpiredDt.Equals("0")) {
             try {
-              System.DateTime date = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(Convert.ToDouble(tmp_expiredDt));
+              System.DateTime date = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(Convert.ToDouble(storedExpiredDt));
               expiredDt.Text = date.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss");
             } catch { }
           }
@@ -316,92 +316,92 @@ namespace Omamori {
       err4.Visible = false;
       err5.Visible = false;
 
-      bool h11Empty = h11.SelectedItem.ToString().Equals("-");
-      bool m11Empty = m11.SelectedItem.ToString().Equals("-");
-      bool h12Empty = h12.SelectedItem.ToString().Equals("-");
-      bool m12Empty = m12.SelectedItem.ToString().Equals("-");
+      bool startHourEmpty = h11.SelectedItem.ToString().Equals("-");
+      bool startMinuteEmpty = m11.SelectedItem.ToString().Equals("-");
+      bool endHourEmpty = h12.SelectedItem.ToString().Equals("-");
+      bool endMinuteEmpty = m12.SelectedItem.ToString().Equals("-");
       // A row is valid when all four fields are blank and the box is unchecked, or when all four
       // are set. Equal start and end are rejected, except 00:00 to 00:00, which means the whole
       // day.
-      if ((h11Empty && m11Empty && h12Empty && m12Empty && !autoLock1.Checked)
-          || (!h11Empty && !m11Empty && !h12Empty && !m12Empty)) {
-        if (!h11Empty && !m11Empty && !h12Empty && !m12Empty) {
+      if ((startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty && !autoLock1.Checked)
+          || (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty)) {
+        if (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty) {
           if (h11.SelectedItem.ToString().Equals(h12.SelectedItem.ToString())
               && m11.SelectedItem.ToString().Equals(m12.SelectedItem.ToString())
               && (!h11.SelectedItem.ToString().Equals("00") || !m11.SelectedItem.ToString().Equals("00"))) {
             err1.Visible = true;
           }
         }
-      } else if (autoLock1.Checked && h11Empty && m11Empty && h12Empty && m12Empty) {
+      } else if (autoLock1.Checked && startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty) {
         autoLock1.Checked = false;
-      } else if (h11Empty || m11Empty || h12Empty || m12Empty) {
+      } else if (startHourEmpty || startMinuteEmpty || endHourEmpty || endMinuteEmpty) {
         err1.Visible = true;
       }
 
-      h11Empty = h21.SelectedItem.ToString().Equals("-");
-      m11Empty = m21.SelectedItem.ToString().Equals("-");
-      h12Empty = h22.SelectedItem.ToString().Equals("-");
-      m12Empty = m22.SelectedItem.ToString().Equals("-");
-      if ((h11Empty && m11Empty && h12Empty && m12Empty && !autoLock2.Checked)
-          || (!h11Empty && !m11Empty && !h12Empty && !m12Empty)) {
-        if (!h11Empty && !m11Empty && !h12Empty && !m12Empty) {
+      startHourEmpty = h21.SelectedItem.ToString().Equals("-");
+      startMinuteEmpty = m21.SelectedItem.ToString().Equals("-");
+      endHourEmpty = h22.SelectedItem.ToString().Equals("-");
+      endMinuteEmpty = m22.SelectedItem.ToString().Equals("-");
+      if ((startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty && !autoLock2.Checked)
+          || (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty)) {
+        if (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty) {
           if (h21.SelectedItem.ToString().Equals(h22.SelectedItem.ToString())
               && m21.SelectedItem.ToString().Equals(m22.SelectedItem.ToString())
               && (!h21.SelectedItem.ToString().Equals("00") || !m21.SelectedItem.ToString().Equals("00"))) {
             err2.Visible = true;
           }
         }
-      } else if (autoLock2.Checked && h11Empty && m11Empty && h12Empty && m12Empty) {
+      } else if (autoLock2.Checked && startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty) {
         autoLock2.Checked = false;
-      } else if (h11Empty || m11Empty || h12Empty || m12Empty) {
+      } else if (startHourEmpty || startMinuteEmpty || endHourEmpty || endMinuteEmpty) {
         err2.Visible = true;
       }
 
-      h11Empty = h31.SelectedItem.ToString().Equals("-");
-      m11Empty = m31.SelectedItem.ToString().Equals("-");
-      h12Empty = h32.SelectedItem.ToString().Equals("-");
-      m12Empty = m32.SelectedItem.ToString().Equals("-");
-      if ((h11Empty && m11Empty && h12Empty && m12Empty && !autoLock3.Checked) || (!h11Empty && !m11Empty && !h12Empty && !m12Empty)) {
-        if (!h11Empty && !m11Empty && !h12Empty && !m12Empty) {
+      startHourEmpty = h31.SelectedItem.ToString().Equals("-");
+      startMinuteEmpty = m31.SelectedItem.ToString().Equals("-");
+      endHourEmpty = h32.SelectedItem.ToString().Equals("-");
+      endMinuteEmpty = m32.SelectedItem.ToString().Equals("-");
+      if ((startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty && !autoLock3.Checked) || (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty)) {
+        if (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty) {
           if (h31.SelectedItem.ToString().Equals(h32.SelectedItem.ToString()) && m31.SelectedItem.ToString().Equals(m32.SelectedItem.ToString()) && (!h31.SelectedItem.ToString().Equals("00") || !m31.SelectedItem.ToString().Equals("00"))) {
             err3.Visible = true;
           }
         }
-      } else if (autoLock3.Checked && h11Empty && m11Empty && h12Empty && m12Empty) {
+      } else if (autoLock3.Checked && startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty) {
         autoLock3.Checked = false;
-      } else if (h11Empty || m11Empty || h12Empty || m12Empty) {
+      } else if (startHourEmpty || startMinuteEmpty || endHourEmpty || endMinuteEmpty) {
         err3.Visible = true;
       }
 
-      h11Empty = h41.SelectedItem.ToString().Equals("-");
-      m11Empty = m41.SelectedItem.ToString().Equals("-");
-      h12Empty = h42.SelectedItem.ToString().Equals("-");
-      m12Empty = m42.SelectedItem.ToString().Equals("-");
-      if ((h11Empty && m11Empty && h12Empty && m12Empty && !autoLock4.Checked) || (!h11Empty && !m11Empty && !h12Empty && !m12Empty)) {
-        if (!h11Empty && !m11Empty && !h12Empty && !m12Empty) {
+      startHourEmpty = h41.SelectedItem.ToString().Equals("-");
+      startMinuteEmpty = m41.SelectedItem.ToString().Equals("-");
+      endHourEmpty = h42.SelectedItem.ToString().Equals("-");
+      endMinuteEmpty = m42.SelectedItem.ToString().Equals("-");
+      if ((startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty && !autoLock4.Checked) || (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty)) {
+        if (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty) {
           if (h41.SelectedItem.ToString().Equals(h42.SelectedItem.ToString()) && m41.SelectedItem.ToString().Equals(m42.SelectedItem.ToString()) && (!h41.SelectedItem.ToString().Equals("00") || !m41.SelectedItem.ToString().Equals("00"))) {
             err4.Visible = true;
           }
         }
-      } else if (autoLock4.Checked && h11Empty && m11Empty && h12Empty && m12Empty) {
+      } else if (autoLock4.Checked && startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty) {
         autoLock4.Checked = false;
-      } else if (h11Empty || m11Empty || h12Empty || m12Empty) {
+      } else if (startHourEmpty || startMinuteEmpty || endHourEmpty || endMinuteEmpty) {
         err4.Visible = true;
       }
 
-      h11Empty = h51.SelectedItem.ToString().Equals("-");
-      m11Empty = m51.SelectedItem.ToString().Equals("-");
-      h12Empty = h52.SelectedItem.ToString().Equals("-");
-      m12Empty = m52.SelectedItem.ToString().Equals("-");
-      if ((h11Empty && h12Empty && m11Empty && m12Empty && !autoLock5.Checked) || (!h11Empty && !m11Empty && !h12Empty && !m12Empty)) {
-        if (!h11Empty && !m11Empty && !h12Empty && !m12Empty) {
+      startHourEmpty = h51.SelectedItem.ToString().Equals("-");
+      startMinuteEmpty = m51.SelectedItem.ToString().Equals("-");
+      endHourEmpty = h52.SelectedItem.ToString().Equals("-");
+      endMinuteEmpty = m52.SelectedItem.ToString().Equals("-");
+      if ((startHourEmpty && endHourEmpty && startMinuteEmpty && endMinuteEmpty && !autoLock5.Checked) || (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty)) {
+        if (!startHourEmpty && !startMinuteEmpty && !endHourEmpty && !endMinuteEmpty) {
           if (h51.SelectedItem.ToString().Equals(h52.SelectedItem.ToString()) && m51.SelectedItem.ToString().Equals(m52.SelectedItem.ToString()) && (!h51.SelectedItem.ToString().Equals("00") || !m51.SelectedItem.ToString().Equals("00"))) {
             err5.Visible = true;
           }
         }
-      } else if (autoLock5.Checked && h11Empty && m11Empty && h12Empty && m12Empty) {
+      } else if (autoLock5.Checked && startHourEmpty && startMinuteEmpty && endHourEmpty && endMinuteEmpty) {
         autoLock5.Checked = false;
-      } else if (h11Empty || m11Empty || h12Empty || m12Empty) {
+      } else if (startHourEmpty || startMinuteEmpty || endHourEmpty || endMinuteEmpty) {
         err5.Visible = true;
       }
 
@@ -499,14 +499,14 @@ namespace Omamori {
               minutes[k] = true;
           }
         }
-        bool found = true;
+        bool allDay = true;
         for (int k = 0; k < 1440; k++) {
           if (!minutes[k]) {
-            found = false;
+            allDay = false;
             break;
           }
         }
-        if (found) {
+        if (allDay) {
           return 2;
         } else {
           return 1;
@@ -554,64 +554,62 @@ namespace Omamori {
     }
 
     private void setLockTime() {
-      string[] ts = lockTime.Split(',');
+      string[] fields = lockTime.Split(',');
 
       int i = 0;
-      int l = 1;
+      int slot = 1;
       // Reads lockTime as triples "flag,start,end". For example, "1,22:00,06:30,0,12:00,13:00"
       // fills slot 1 (checked, 22:00 to 06:30) and slot 2 (unchecked, 12:00 to 13:00). At most
       // five triples are used, and trailing fields that do not make a full triple are ignored.
-      while (i + 2 < ts.Length) {
-        bool enableLock = ts[i].Equals("1");
-        // h holds the start time and m the end time, each split at ':'. So h[1] is the start
-        // minute and m[0] is the end hour.
-        string[] h = ts[i + 1].Split(':');
-        string[] m = ts[i + 2].Split(':');
-        if (h.Length != 2 || m.Length != 2) {
+      while (i + 2 < fields.Length) {
+        bool enableLock = fields[i].Equals("1");
+        string[] start = fields[i + 1].Split(':');
+        string[] end = fields[i + 2].Split(':');
+        if (start.Length != 2 || end.Length != 2) {
           // actually no, but if occur, the lockTime got issue.
-        } else if (isNumeric(h[0]) && isNumeric(h[1]) && isNumeric(m[0]) && isNumeric(m[1])) {
-          if (l == 1) {
+        } else if (isNumeric(start[0]) && isNumeric(start[1]) && isNumeric(end[0]) && isNumeric(end[1])) {
+          if (slot == 1) {
             autoLock1.Checked = enableLock;
             // Items are matched by their text, so stored parts must be two-digit strings like "06"
             // to select an entry.
-            h11.SelectedItem = h[0];
-            m11.SelectedItem = h[1];
-            h12.SelectedItem = m[0];
-            m12.SelectedItem = m[1];
-          } else if (l == 2) {
+            h11.SelectedItem = start[0];
+            m11.SelectedItem = start[1];
+            h12.SelectedItem = end[0];
+            m12.SelectedItem = end[1];
+          } else if (slot == 2) {
             autoLock2.Checked = enableLock;
-            h21.SelectedItem = h[0];
-            m21.SelectedItem = h[1];
-            h22.SelectedItem = m[0];
-            m22.SelectedItem = m[1];
-          } else if (l == 3) {
+            h21.SelectedItem = start[0];
+            m21.SelectedItem = start[1];
+            h22.SelectedItem = end[0];
+            m22.SelectedItem = end[1];
+          } else if (slot == 3) {
             autoLock3.Checked = enableLock;
-            h31.SelectedItem = h[0];
-            m31.SelectedItem = h[1];
-            h32.SelectedItem = m[0];
-            m32.SelectedItem = m[1];
-          } else if (l == 4) {
+            h31.SelectedItem = start[0];
+            m31.SelectedItem = start[1];
+            h32.SelectedItem = end[0];
+            m32.SelectedItem = end[1];
+          } else if (slot == 4) {
             autoLock4.Checked = enableLock;
-            h41.SelectedItem = h[0];
-            m41.SelectedItem = h[1];
-            h42.SelectedItem = m[0];
-            m42.SelectedItem = m[1];
-          } else if (l == 5) {
+            h41.SelectedItem = start[0];
+            m41.SelectedItem = start[1];
+            h42.SelectedItem = end[0];
+            m42.SelectedItem = end[1];
+          } else if (slot == 5) {
             autoLock5.Checked = enableLock;
-            h51.SelectedItem = h[0];
-            m51.SelectedItem = h[1];
-            h52.SelectedItem = m[0];
-            m52.SelectedItem = m[1];
+            h51.SelectedItem = start[0];
+            m51.SelectedItem = start[1];
+            h52.SelectedItem = end[0];
+            m52.SelectedItem = end[1];
           }
           i = i + 3;
-          l++;
-          if (l >= 6) break;
+          slot++;
+          if (slot >= 6) break;
         }
       }
 
       // Slots with no stored triple are reset to blank and unchecked. An empty lockTime splits
       // into one empty field, so all five slots are cleared.
-      for (i = l; i <= 5; i++) {
+      for (i = slot; i <= 5; i++) {
         if (i == 1) {
           autoLock1.Checked = false;
           h11.SelectedIndex = 0;
@@ -650,9 +648,9 @@ namespace Omamori {
       Font f = new System.Drawing.Font(fontType[0], 10.8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
       // The user ID box is moved into line with the expiry date and given its width plus 4 pixels
       // of height. The labels get the width between the two columns.
-      Point l1p = new Point(expiredDt.Location.X, userLabel.Location.Y);
-      Size l1s = new Size(expiredDt.Size.Width, expiredDt.Size.Height + 4);
-      Size ls = new Size(expiredDt.Location.X - expiredLabel.Location.X, userLabel.Size.Height);
+      Point userUUIDLocation = new Point(expiredDt.Location.X, userLabel.Location.Y);
+      Size userUUIDSize = new Size(expiredDt.Size.Width, expiredDt.Size.Height + 4);
+      Size labelSize = new Size(expiredDt.Location.X - expiredLabel.Location.X, userLabel.Size.Height);
       // Any lang value other than jp, tc or sc falls through to English and is normalized to "en"
       // below.
       if (lang.Equals("jp")) {
@@ -706,12 +704,12 @@ namespace Omamori {
       groupBox.Font = f;
       saveBtn.Font = f;
       cancelBtn.Font = f;
-      userLabel.Size = ls;
-      expiredLabel.Size = ls;
-      userUUID.Location = l1p;
-      userUUID.Size = l1s;
-      userUUID.MaximumSize = l1s;
-      userUUID.MinimumSize = l1s;
+      userLabel.Size = labelSize;
+      expiredLabel.Size = labelSize;
+      userUUID.Location = userUUIDLocation;
+      userUUID.Size = userUUIDSize;
+      userUUID.MaximumSize = userUUIDSize;
+      userUUID.MinimumSize = userUUIDSize;
     }
 
     private void saveLang() {
@@ -992,13 +990,13 @@ namespace Omamori {
       // A fresh nonce is made for each request. The reply is accepted only if it echoes the same
       // token; a mismatch is reported as a network error.
       string token = Guid.NewGuid().ToString("N");
-      string tUser = userUUID.Text;
+      string user = userUUID.Text;
 
       Dictionary<string, string> values = new Dictionary<string, string>
                 {
                    { "update_status", statusUpdate },
                    { "device", dUUID },
-                   { "user", tUser },
+                   { "user", user },
                    { "type", "win" },
                    { "version", version },
                    { "rescue_key", rescueKey },
@@ -1024,7 +1022,7 @@ namespace Omamori {
         if (json.token != null && token.Equals(json.token)) {
           key = Registry.LocalMachine.OpenSubKey(regKeyLoc, true);
           if (key != null) {
-            key.SetValue("uUUID", tUser);
+            key.SetValue("uUUID", user);
             expired = json.expired;
             key.SetValue("expired", expired ? "true" : "false");
             active = json.active;
@@ -1033,7 +1031,7 @@ namespace Omamori {
             MessageBox.Show(getText("register_complete"), getCaption("info"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             statusLabel.Text = "";
             userUUID.ReadOnly = true;
-            uUUID = tUser;
+            uUUID = user;
             // Moving to state 1, with the setLang call below, relabels the button so the next
             // click saves windows instead of registering.
             state = 1;
