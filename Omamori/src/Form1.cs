@@ -114,8 +114,7 @@ namespace Omamori {
       m52.SelectedIndex = 0;
 
       // The height fits the form to the save button plus a 60-pixel bottom margin.
-      Size formSize = new Size(this.Size.Width, saveBtn.Location.Y + saveBtn.Height + 60);
-      this.Size = formSize;
+      this.Size = new Size(this.Size.Width, saveBtn.Location.Y + saveBtn.Height + 60);
 
       bool isAdmin;
       using (WindowsIdentity identity = WindowsIdentity.GetCurrent()) {
@@ -645,7 +644,7 @@ namespace Omamori {
     }
 
     private void setLang() {
-      Font f = new System.Drawing.Font(fontType[0], 10.8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+      Font f = new Font(fontType[0], 10.8F, FontStyle.Regular, GraphicsUnit.Point, 0);
       // The user ID box is moved into line with the expiry date and given its width plus 4 pixels
       // of height. The labels get the width between the two columns.
       Point userUUIDLocation = new Point(expiredDt.Location.X, userLabel.Location.Y);
@@ -655,7 +654,7 @@ namespace Omamori {
       // below.
       if (lang.Equals("jp")) {
         // The CJK languages switch to the second font in fontType.
-        f = new System.Drawing.Font(fontType[1], 10.8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+        f = new Font(fontType[1], 10.8F, FontStyle.Regular, GraphicsUnit.Point, 0);
         languageMenu.Text = "言語設定";
         manualMenu.Text = "ヘルプ";
         menuHowToUse.Text = "使い方";
@@ -666,7 +665,7 @@ namespace Omamori {
         if (state == 0 || state == 2) saveBtn.Text = "デバイス登録"; else if (state == 1) saveBtn.Text = "セーブ";
         cancelBtn.Text = "キャンセル";
       } else if (lang.Equals("tc")) {
-        f = new System.Drawing.Font(fontType[1], 10.8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+        f = new Font(fontType[1], 10.8F, FontStyle.Regular, GraphicsUnit.Point, 0);
         languageMenu.Text = "變更語言";
         manualMenu.Text = "說明";
         menuHowToUse.Text = "使用說明";
@@ -677,7 +676,7 @@ namespace Omamori {
         if (state == 0 || state == 2) saveBtn.Text = "登錄電腦"; else if (state == 1) saveBtn.Text = "儲存";
         cancelBtn.Text = "取消";
       } else if (lang.Equals("sc")) {
-        f = new System.Drawing.Font(fontType[1], 10.8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+        f = new Font(fontType[1], 10.8F, FontStyle.Regular, GraphicsUnit.Point, 0);
         languageMenu.Text = "变更语言";
         manualMenu.Text = "说明";
         menuHowToUse.Text = "使用说明";
